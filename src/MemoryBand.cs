@@ -78,6 +78,72 @@ namespace BrainfuckStudio
 			}
 		}
 		
+		/// <summary>
+		/// Interprets one command on the tape. Returns STATUS_JUMPOUT, STATUS_JUMPLOOP or
+		/// STATUS_INPUTREQUIRED when the caller has to act, else 0; '\0' (end of text) does nothing.
+		/// </summary>
+		public int InterpretCommand(char cmd)
+		{
+			int status = 0;
+
+			switch (cmd)
+			{
+				case '>':
+					CurrentPos++;
+					break;
+				case '<':
+					CurrentPos--;
+					break;
+				case '+':
+					memory[currentPos] = WrapToDataType(memory[currentPos] + 1);
+					break;
+				case '-':
+					memory[currentPos] = WrapToDataType(memory[currentPos] - 1);
+					break;
+				case '.':
+					OutputBox.AppendText(((char)memory[currentPos]).ToString());
+					break;
+				case ',':
+					// The caller writes the input into the current cell.
+					status = STATUS_INPUTREQUIRED;
+					break;
+				case '[':
+					if (memory[currentPos] == 0)
+						status = STATUS_JUMPOUT;
+					break;
+				case ']':
+					if (memory[currentPos] != 0)
+						status = STATUS_JUMPLOOP;
+					break;
+				default:
+					return 0;
+			}
+
+			commandcount++;
+			Notify();
+			return status;
+		}
+
+		/// <summary>
+		/// Wraps a value into the range of the current data type, e.g. 256 becomes 0 for BYTE.
+		/// </summary>
+		private int WrapToDataType(int value)
+		{
+			switch (currentType)
+			{
+				case DATATYPE.BYTE:
+					return (byte)value;
+				case DATATYPE.SIGNED_BYTE:
+					return (sbyte)value;
+				case DATATYPE.SHORT:
+					return (ushort)value;
+				case DATATYPE.SIGNED_SHORT:
+					return (short)value;
+				default:
+					return value;
+			}
+		}
+		
 		public int CurrentPos
 		{
 			get { return currentPos; }
