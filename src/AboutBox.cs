@@ -168,6 +168,12 @@ namespace BrainfuckStudio
 		/// cursor while dragging.
 		/// </summary>
 		System.Drawing.Point distanceFormMouse;
+		private void AboutBox_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			// Remembers where the form was grabbed, in screen coordinates like AboutBox_MouseMove.
+			distanceFormMouse = new Point(Control.MousePosition.X - this.Location.X, Control.MousePosition.Y - this.Location.Y);
+		}
+
 		private void AboutBox_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			// The form is moved only while the left button is held. Plain mouse movement does
