@@ -985,10 +985,10 @@ namespace BrainfuckStudio
             if (e.Button == RunToCursorButton)
             {
                 // The loop runs until the position reaches the caret. If the caret is behind the
-                // position, nothing runs. If a step waits for input and makes no progress, or the
-                // program ends before the caret, the loop does not end.
+                // position, nothing runs. A step that waits for input ends the loop; the input
+                // then goes on in InputButton_Click.
                 int ToCursor = SourceTextBox.SelectionStart;
-                while (SourceTextBox.Position < ToCursor)
+                while (SourceTextBox.Position < ToCursor && !bWaitForInput)
                 {
                     ExecuteStep();
                 }
@@ -1191,10 +1191,12 @@ namespace BrainfuckStudio
                 if (res == DialogResult.Yes)
                 {
                     // With no file name yet, Save As is used. If that dialog is cancelled, the
-                    // text is still cleared below.
+                    // text is kept and the close is cancelled.
                     if (currentFileName == "")
                     {
                         menu_SaveAs.PerformClick();
+                        if (currentFileName == "")
+                            return CLOSE_RESULT.CANCEL;
                     }
                     else
                     {
@@ -1292,8 +1294,7 @@ namespace BrainfuckStudio
             // command.
             memBand.bDisableNotify = true;
             DateTime StartTime = DateTime.Now;
-            // This loop has no DoEvents call, so a Stop click is only processed after the loop
-            // ends; execution resumed after input cannot be paused from the UI.
+            // DoEvents in the loop lets a Stop click pause the run, as in Execute.
             while (SourceTextBox.Position < SourceTextBox.TextLength)
             {
                 if (bExecutionPaused)
@@ -1327,6 +1328,8 @@ namespace BrainfuckStudio
                         
                     break;
                 }
+
+                Application.DoEvents();
             }
 
             
@@ -1366,6 +1369,7 @@ namespace BrainfuckStudio
                 SourceTextBox.SaveSourceFile(dlg.FileName, RichTextBoxStreamType.PlainText);
                 currentFileName = dlg.FileName;
                 statusBar1.Panels[0].Text = currentFileName;
+                SourceTextBox.Modified = false;
                 logger.LogWithTime("File saved: " + currentFileName);
             }
 
