@@ -1180,8 +1180,8 @@ namespace BrainfuckStudio
         }
 
         /// <summary>
-        /// Asks to save only if the source was modified. Yes and No both clear the editor and
-        /// memory; Cancel and an unmodified file leave everything as it is.
+        /// Asks to save only if the source was modified. Yes, No and an unmodified file clear
+        /// the name, the editor and memory; Cancel leaves everything as it is.
         /// </summary>
         public CLOSE_RESULT CloseFile()
         {
@@ -1225,6 +1225,9 @@ namespace BrainfuckStudio
                     }
                 }
             }
+            currentFileName = "";
+            SourceTextBox.Clear();
+            memBand.Reset();
             return CLOSE_RESULT.NOT_MODIFIED;
         }
 

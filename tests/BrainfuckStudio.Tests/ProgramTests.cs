@@ -196,12 +196,15 @@ namespace BrainfuckStudio.Tests
             string path = Path.Combine(Path.GetTempPath(), "save-test.b");
             File.WriteAllText(path, "+");
             Form1 form = new Form1(new string[] { path });
-            Get<BfSourceTextBox>(form, "SourceTextBox").Text = "++.";
+            BfSourceTextBox source = Get<BfSourceTextBox>(form, "SourceTextBox");
+            source.Text = "++.";
 
             Click(form, "menu_Save");
 
             Assert.Equal("++.", File.ReadAllText(path));
             Assert.Equal(Form1.CLOSE_RESULT.NOT_MODIFIED, form.CloseFile());
+            Assert.Equal("", source.Text);
+            Assert.False(form.isFileOpened);
             File.Delete(path);
         }
 
