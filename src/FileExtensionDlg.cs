@@ -145,7 +145,7 @@ namespace BrainfuckStudio
 
 			if(ext == null)	//extension doesn't already exist
 			{
-				Registry.ClassesRoot.CreateSubKey(extension);
+				Registry.ClassesRoot.CreateSubKey(extension).Close();
 				ext = Registry.ClassesRoot.OpenSubKey(extension, true);
 			}
 			else	//extension already registered - is registered to us? 
@@ -184,6 +184,7 @@ namespace BrainfuckStudio
 			// add a icon to the key
 			RegistryKey DefaultIcon = Description_SubKey.CreateSubKey( "defaulticon" );
 			DefaultIcon.SetValue( "", Application.ExecutablePath );
+			DefaultIcon.Close();
 
 			// create the file shell open command
 			RegistryKey shell = Description_SubKey.CreateSubKey( "shell" );
@@ -193,11 +194,13 @@ namespace BrainfuckStudio
 			// single arguments.
 			command.SetValue( "", '\"' + Application.ExecutablePath + "\" \"%1\"" );
 			command.Close();
+			open.Close();
+			shell.Close();
 
 			Description_SubKey.Close();
 
 			//notify the shell
-			SHChangeNotify(0x08000000L, 0x0000, IntPtr.Zero, IntPtr.Zero);
+			SHChangeNotify(0x08000000, 0x0000, IntPtr.Zero, IntPtr.Zero);
 		}
 
 		public static void UnregisterFileExtension(string extension)
@@ -232,7 +235,7 @@ namespace BrainfuckStudio
 					// program owned it.
 					Registry.ClassesRoot.DeleteSubKeyTree(extension);
 					ext.Close();
-					SHChangeNotify(0x08000000L, 0x0000, IntPtr.Zero, IntPtr.Zero);//notify
+					SHChangeNotify(0x08000000, 0x0000, IntPtr.Zero, IntPtr.Zero);//notify
 			}
 		}
 
@@ -247,7 +250,7 @@ namespace BrainfuckStudio
 			Registry.ClassesRoot.DeleteSubKeyTree(Description);
 			Description_SubKey.Close();
 			//notify the shell
-			SHChangeNotify(0x08000000L, 0x0000, IntPtr.Zero, IntPtr.Zero);
+			SHChangeNotify(0x08000000, 0x0000, IntPtr.Zero, IntPtr.Zero);
 		}
 
 		public static bool IsRegisteredToUs(string extension)
@@ -256,7 +259,7 @@ namespace BrainfuckStudio
 				extension = '.' + extension;
 
 
-			RegistryKey ext = Registry.ClassesRoot.OpenSubKey(extension, true);
+			RegistryKey ext = Registry.ClassesRoot.OpenSubKey(extension);
 			if(ext == null)	//extension doesn't exist
 			{
 				return false;
@@ -266,6 +269,7 @@ namespace BrainfuckStudio
 				string value = ext.GetValue("", "").ToString();
 				if(value != Description)
 				{
+					ext.Close();
 					return false;
 				}
 			}
@@ -274,9 +278,9 @@ namespace BrainfuckStudio
 		}
 
 		[DllImport("shell32.dll")]
-		public static extern void SHChangeNotify(long eventId, uint flags, IntPtr item1, IntPtr item2); 
+		public static extern void SHChangeNotify(int eventId, uint flags, IntPtr item1, IntPtr item2); 
 
-		private const long SHCNE_ASSOCCHANGED = 0x08000000L;
+		private const int SHCNE_ASSOCCHANGED = 0x08000000;
 		private const uint SHCNF_IDLIST = 0x0000;
 
 		#endregion

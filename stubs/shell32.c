@@ -4,6 +4,6 @@
  * SHChangeNotify, the only call the program makes, and does nothing: there is no shell here
  * to tell that file associations changed.
  */
-void SHChangeNotify(long long eventId, unsigned int flags, void *item1, void *item2)
+void SHChangeNotify(int eventId, unsigned int flags, void *item1, void *item2)
 {
 }
