@@ -29,7 +29,7 @@ namespace BrainfuckStudio
 			firstVisibleLine = 0;
 
 			scrollbar.Parent = this;
-			scrollbar.Location = new Point(0, base.Width- SystemInformation.VerticalScrollBarWidth - SystemInformation.Border3DSize.Width - 5);
+			scrollbar.Location = new Point(base.Width- SystemInformation.VerticalScrollBarWidth - SystemInformation.Border3DSize.Width - 5, 0);
 			scrollbar.Size = new Size(SystemInformation.VerticalScrollBarWidth, base.Height);
 			scrollbar.Minimum = 0;
 			scrollbar.SmallChange = 1;
@@ -55,11 +55,11 @@ namespace BrainfuckStudio
 
 		protected override void OnResize(System.EventArgs e)
 		{
-			// Until a MemoryBand is set, size changes are not handled and numOfLines stays 0.
+			base.OnResize(e);
+
+			// Until a MemoryBand is set, the layout waits; the Memoryband setter lays it out then.
 			if (Memory == null)
 				return;
-
-			base.OnResize(e);
 
 			scrollbar.Location = new Point(base.Width - SystemInformation.VerticalScrollBarWidth - SystemInformation.Border3DSize.Width,
 				0);
@@ -107,7 +107,8 @@ namespace BrainfuckStudio
 					// range small.
 					scrollbar.Minimum = Math.Max(0, mydif - 100);
 					scrollbar.Maximum = Math.Min(Memory.MemLength, mydif + 100);
-					scrollbar.Value = currentpos;
+					// The scrollbar holds the first visible line, as user scrolling reads it.
+					scrollbar.Value = mydif;
 	
 					firstVisibleLine = mydif;
 					lastVisibleLine = Math.Min(Memory.MemLength - 1, mydif + numOfLines);
@@ -132,7 +133,7 @@ namespace BrainfuckStudio
 				Logger.getLogger().LogWithTime("MemTable :" + iobe.Message);
 			}
 
-			e.Graphics.Dispose();
+			e.Graphics.Flush();
 		}
 
 
@@ -204,6 +205,7 @@ namespace BrainfuckStudio
 			set
 			{
 				this.Memory = value;
+				OnResize(EventArgs.Empty);
 			}
 		}
 

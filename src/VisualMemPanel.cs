@@ -90,7 +90,8 @@ namespace BrainfuckStudio
 					// Scrollbar range is kept within 50 cells of the first visible cell.
 					scrollbar.Minimum = Math.Max(0, mydif - 50);
 					scrollbar.Maximum = Math.Min(Memory.MemLength, mydif + 50);
-					scrollbar.Value = currentpos;
+					// The scrollbar holds the first visible cell, as user scrolling reads it.
+					scrollbar.Value = mydif;
 	
 					firstVisibleCell = mydif;
 					lastVisibleCell = mydif + numOfCells;
@@ -124,6 +125,7 @@ namespace BrainfuckStudio
 			{
 				e.Graphics.DrawLine(pen, i * CELLWIDTH, scrolly, i * CELLWIDTH, scrolly2);
 			}
+			pen.Dispose();
 
 			// Highlight is offset by one pixel so the black grid lines stay visible around it.
 			e.Graphics.FillRectangle(Brushes.Yellow, 
@@ -150,7 +152,7 @@ namespace BrainfuckStudio
 				string sz="";
 
 				if (i >= Memory.MemLength)
-					return;
+					break;
 
 				// Hex width follows the chosen data type: 4 digits for short, 2 for sbyte, and as
 				// many as needed otherwise.
@@ -186,6 +188,8 @@ namespace BrainfuckStudio
 					CELLWIDTH * (i - startCell) + CELLWIDTH2 - size.Width/2,
 					CellsY + CELLHEIGHT + CELLHEIGHT2 + size.Height/2);
 			}
+			f.Dispose();
+			f2.Dispose();
 		}	
 
 		protected override void OnResize(System.EventArgs e)
@@ -220,8 +224,8 @@ namespace BrainfuckStudio
 
 		protected override void WndProc(ref Message m)
 		{
-			// Only WM_PAINT is filtered; returning zero without calling the base marks the message
-			// handled without drawing.
+			// Only WM_PAINT is filtered; the default window procedure validates the region without
+			// drawing, so the message is not sent again.
 			if(m.Msg == WM_PAINT)
 			{
 				if(VisualMemPanel.bPaint == true)
@@ -229,7 +233,7 @@ namespace BrainfuckStudio
 					base.WndProc(ref m);
 				} else
 				{
-					m.Result = IntPtr.Zero;
+					DefWndProc(ref m);
 				}
 			}
 			else
