@@ -124,7 +124,7 @@ namespace BrainfuckStudio
 		public void unmarkPreviousCommand()
 		{
 			//try to find the previous keyword
-			int lookahead = SourcePos;
+			int lookahead = Math.Min(SourcePos, this.Text.Length - 1);
 			
 			for(;lookahead >= 0;lookahead--)
 			{
@@ -137,8 +137,9 @@ namespace BrainfuckStudio
 					break;
 			}
 
-			// Selects the character one before the position where the backward scan stopped.
-			SelectionStart = lookahead - 1;
+			// Selects the character one before the position where the backward scan stopped, or
+			// the first one when the scan reached the start.
+			SelectionStart = Math.Max(lookahead - 1, 0);
 			this.SelectionLength = 1;
 			SelectionColor = System.Drawing.Color.White;
 		}
@@ -549,13 +550,20 @@ namespace BrainfuckStudio
 		public void LoadSourceFile(string filename, RichTextBoxStreamType rtst)
 		{
 			// Turning off repaint and TextChanged parsing while loading keeps the control from
-			// recolouring line by line. The full parse then runs once.
+			// recolouring line by line. The full parse then runs once; both are turned back on
+			// even when loading throws.
 			bPaint = false;//ugly, but kills flickering..
 			bReactOnChanging = false;
-			LoadFile(filename, rtst);
-			ParseRichTextBox();
-			bReactOnChanging = true;
-			bPaint = true;
+			try
+			{
+				LoadFile(filename, rtst);
+				ParseRichTextBox();
+			}
+			finally
+			{
+				bReactOnChanging = true;
+				bPaint = true;
+			}
 		}
 
 		/// <summary>
@@ -652,7 +660,8 @@ namespace BrainfuckStudio
 			if(parentForm == null)
 				return;
 
-			parentForm.CloseFile();
+			if(parentForm.CloseFile() == Form1.CLOSE_RESULT.CANCEL)
+				return;
 			
 			if(parentForm.isFileOpened == false)
 				parentForm.LoadFile(filePaths[0]);

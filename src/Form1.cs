@@ -898,9 +898,13 @@ namespace BrainfuckStudio
             }
             catch (System.IO.IOException ioexception)
             {
-                // Only I/O errors are caught and logged; any other exception from loading passes
-                // through.
+                // I/O errors and denied access are caught and logged; any other exception from
+                // loading passes through.
                 logger.LogWithTime("Loading failed. " + ioexception.Message);
+            }
+            catch (UnauthorizedAccessException accessexception)
+            {
+                logger.LogWithTime("Loading failed. " + accessexception.Message);
             }
         }
 
@@ -917,6 +921,11 @@ namespace BrainfuckStudio
 
             if (e.Button == SaveAsButton)
                 menu_SaveAs.PerformClick();
+
+            // While a run's loop goes on, notifications are off and its DoEvents lets this handler
+            // run: only Stop is taken then, so no Restart or second run breaks into it.
+            if (memBand.bDisableNotify && e.Button != StopButton)
+                return;
 
             if (e.Button == StepButton)
             {
@@ -1408,8 +1417,9 @@ namespace BrainfuckStudio
 
         private void menu_Open_Click(object sender, System.EventArgs e)
         {
-            // An open file is closed first; a Cancel in the save prompt aborts the whole Open.
-            if (isFileOpened && CLOSE_RESULT.CANCEL == CloseFile())
+            // An open file or a modified text is closed first; a Cancel in the save prompt aborts
+            // the whole Open.
+            if ((isFileOpened || SourceTextBox.Modified) && CLOSE_RESULT.CANCEL == CloseFile())
                 return;
 
             OpenFileDialog dlg = new OpenFileDialog();
@@ -1444,6 +1454,7 @@ namespace BrainfuckStudio
         {
             AboutBox box = new AboutBox();
             box.ShowDialog();
+            box.Dispose();
         }
 
         private void menu_CheckBrackets_Click(object sender, System.EventArgs e)
