@@ -68,6 +68,22 @@ namespace BrainfuckStudio.Tests
         }
 
         [Fact]
+        public void StartWithAMissingFileLogsItAndTypingIsStillColoured()
+        {
+            Form1 form = new Form1(new string[] { Path.Combine(Path.GetTempPath(), "missing-test.b") });
+            form.Show();
+            BfSourceTextBox source = Get<BfSourceTextBox>(form, "SourceTextBox");
+            Assert.Contains("Loading failed.", LastLog());
+
+            source.Text = "x+";
+            source.Select(2, 0);
+            source.SelectedText = "-";
+
+            source.Select(2, 1);
+            Assert.Equal(System.Drawing.Color.White, source.SelectionColor);
+        }
+
+        [Fact]
         public void RunPrintsOutputAndLogsCommandCount()
         {
             Form1 form = WithSource(";Hello\n++++++++[>++++++++<-]>+.+.");
@@ -190,6 +206,32 @@ namespace BrainfuckStudio.Tests
             Assert.Equal("", Get<TextBox>(form, "OutputBox").Text);
             Assert.Equal(0, Get<BfSourceTextBox>(form, "SourceTextBox").Position);
         }
+
+        [Fact]
+        public void OpenAndDropAskFirstForAModifiedTextAndCancelKeepsIt()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "drop-test.b");
+            File.WriteAllText(path, "-");
+            Form1 form = WithSource("+.");
+            string asked = "";
+            Timer answer = new Timer();
+            answer.Interval = 100;
+            answer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open.Modal) { asked += open.Text + ";"; open.Close(); return; }
+            };
+            answer.Start();
+
+            Click(form, "menu_Open");
+            Invoke(Get<BfSourceTextBox>(form, "SourceTextBox"), "BfSourceTextBox_DragDrop",
+                new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None));
+            answer.Stop();
+
+            Assert.Equal("File was modified!;File was modified!;", asked);
+            Assert.Equal("+.", Get<BfSourceTextBox>(form, "SourceTextBox").Text);
+            File.Delete(path);
+        }
         [Fact]
         public void SaveWritesTheFileAndCloseThenAsksNothing()
         {
@@ -231,9 +273,10 @@ namespace BrainfuckStudio.Tests
         public void MemoryViewsFollowTheHeadAndAreHiddenFromTheViewMenu()
         {
             Form1 form = WithSource(new string('>', 100));
-            form.Show();
             VisualMemPanel panel = Get<VisualMemPanel>(form, "MemPanel");
             MemTable table = Get<MemTable>(form, "MemTable");
+            Assert.True(Get<int>(table, "numOfLines") > 1);
+            form.Show();
 
             Click(form, "menu_Run");
             panel.Refresh();
@@ -241,6 +284,16 @@ namespace BrainfuckStudio.Tests
 
             Assert.True(Get<int>(panel, "firstVisibleCell") > 50);
             Assert.True(Get<int>(table, "firstVisibleLine") > 50);
+            // A later plain repaint or scroll starts from the scrollbar, so it must hold the first cell.
+            Assert.Equal(Get<int>(panel, "firstVisibleCell"), Get<HScrollBar>(panel, "scrollbar").Value);
+            Assert.Equal(Get<int>(table, "firstVisibleLine"), Get<VScrollBar>(table, "scrollbar").Value);
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(200, 300))
+            using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                typeof(MemTable).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(table, new object[] { new PaintEventArgs(graphics, new System.Drawing.Rectangle(0, 0, 200, 300)) });
+                graphics.Clear(System.Drawing.Color.White);
+            }
 
             Click(form, "Menu_View_MemTable");
             Click(form, "Menu_View_MemPanel");
