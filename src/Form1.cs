@@ -1054,24 +1054,25 @@ namespace BrainfuckStudio
             char cmd = SourceTextBox.getNextCommand();
             int res = memBand.InterpretCommand(cmd);
 
-            // The return value of InterpretCommand selects the step: 1 jumps forward past the
-            // matching bracket, -1 jumps back to the matching opening bracket, 2 waits for input,
-            // and any other value moves to the next command.
-            if (res == 1) // closing bracket found while current memory cell==0
+            // The return value of InterpretCommand selects the step: STATUS_JUMPOUT jumps forward
+            // past the matching bracket, STATUS_JUMPLOOP jumps back to the matching opening
+            // bracket, STATUS_INPUTREQUIRED waits for input, and any other value moves to the next
+            // command.
+            if (res == MemoryBand.STATUS_JUMPOUT) // closing bracket found while current memory cell==0
             {
                 if (!SourceTextBox.goToClosingBracket())
                     logger.LogWithTime("Unbalanced brackets!");
             }
 
              
-            if (res == -1) // opening bracket found while current memory cell!=0
+            if (res == MemoryBand.STATUS_JUMPLOOP) // opening bracket found while current memory cell!=0
             {
                 if (!SourceTextBox.goToOpeningBracket())
                     logger.LogWithTime("Unbalanced brackets!");
             }
 
         
-            if (res == 2) // input required
+            if (res == MemoryBand.STATUS_INPUTREQUIRED) // input required
             {
                 bWaitForInput = true;
                 WaitForInputLabel.Text = "Input required!";
@@ -1080,7 +1081,7 @@ namespace BrainfuckStudio
 
             // When input is pending the pending command stays marked so the user sees which
             // command is waiting; otherwise the mark moves on to the next command.
-            if (res == 2)
+            if (res == MemoryBand.STATUS_INPUTREQUIRED)
                 SourceTextBox.markCurrentCommand();
             else
             {
@@ -1123,7 +1124,7 @@ namespace BrainfuckStudio
                 char cmd = SourceTextBox.getNextCommand();
                 int res = memBand.InterpretCommand(cmd);
 
-                if (res == 1) // closing bracket found while current memory cell==0
+                if (res == MemoryBand.STATUS_JUMPOUT) // closing bracket found while current memory cell==0
                 {
                     if (!SourceTextBox.goToClosingBracket())
                     {
@@ -1132,7 +1133,7 @@ namespace BrainfuckStudio
                     }
                 }
 
-                if (res == -1) // opening bracket found while current memory cell!=0
+                if (res == MemoryBand.STATUS_JUMPLOOP) // opening bracket found while current memory cell!=0
                 {
                     if (!SourceTextBox.goToOpeningBracket())
                     {
@@ -1141,7 +1142,7 @@ namespace BrainfuckStudio
                     }
                 }
 
-                if (res == 2) // input required
+                if (res == MemoryBand.STATUS_INPUTREQUIRED) // input required
                 {
                     SourceTextBox.markCurrentCommand();
                     bWaitForInput = true;
@@ -1196,7 +1197,7 @@ namespace BrainfuckStudio
         {
             if (SourceTextBox.Modified)
             {
-                DialogResult res = MessageBox.Show((IWin32Window)this, "Do you want to save current file?", "File was modified!", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3);
+                DialogResult res = MessageBox.Show(this, "Do you want to save current file?", "File was modified!", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3);
                 if (res == DialogResult.Yes)
                 {
                     // With no file name yet, Save As is used. If that dialog is cancelled, the
@@ -1315,7 +1316,7 @@ namespace BrainfuckStudio
                 char cmd = SourceTextBox.getNextCommand();
                 int res = memBand.InterpretCommand(cmd);
 
-                if (res == 1) // closing bracket found while current memory cell==0
+                if (res == MemoryBand.STATUS_JUMPOUT) // closing bracket found while current memory cell==0
                 {
                     if (!SourceTextBox.goToClosingBracket())
                     {
@@ -1323,7 +1324,7 @@ namespace BrainfuckStudio
                     }
                 }
 
-                if (res == -1) // opening bracket found while current memory cell!=0
+                if (res == MemoryBand.STATUS_JUMPLOOP) // opening bracket found while current memory cell!=0
                 {
                     if (!SourceTextBox.goToOpeningBracket())
                     {
@@ -1331,7 +1332,7 @@ namespace BrainfuckStudio
                     }
                 }
 
-                if (res == 2) // input required
+                if (res == MemoryBand.STATUS_INPUTREQUIRED) // input required
                 {
                     SourceTextBox.markCurrentCommand();
                     bWaitForInput = true;
