@@ -200,7 +200,7 @@ namespace BrainfuckStudio
 			Description_SubKey.Close();
 
 			//notify the shell
-			SHChangeNotify(0x08000000, 0x0000, IntPtr.Zero, IntPtr.Zero);
+			SHChangeNotify(SHCNE_ASSOCCHANGED, SHCNF_IDLIST, IntPtr.Zero, IntPtr.Zero);
 		}
 
 		public static void UnregisterFileExtension(string extension)
@@ -235,7 +235,7 @@ namespace BrainfuckStudio
 					// program owned it.
 					Registry.ClassesRoot.DeleteSubKeyTree(extension);
 					ext.Close();
-					SHChangeNotify(0x08000000, 0x0000, IntPtr.Zero, IntPtr.Zero);//notify
+					SHChangeNotify(SHCNE_ASSOCCHANGED, SHCNF_IDLIST, IntPtr.Zero, IntPtr.Zero);//notify
 			}
 		}
 
@@ -250,7 +250,7 @@ namespace BrainfuckStudio
 			Registry.ClassesRoot.DeleteSubKeyTree(Description);
 			Description_SubKey.Close();
 			//notify the shell
-			SHChangeNotify(0x08000000, 0x0000, IntPtr.Zero, IntPtr.Zero);
+			SHChangeNotify(SHCNE_ASSOCCHANGED, SHCNF_IDLIST, IntPtr.Zero, IntPtr.Zero);
 		}
 
 		public static bool IsRegisteredToUs(string extension)
