@@ -66,7 +66,6 @@ namespace BrainfuckStudio
 			scrollbar.Size = new Size(SystemInformation.VerticalScrollBarWidth,
 				base.Height - SystemInformation.Border3DSize.Height);
 
-			font.GetHeight();
 			numOfLines = (int)(base.Height / font.GetHeight());
 			// One extra line covers a partly visible row at the bottom; for example, 147 px at
 			// about 16 px per line gives 9 + 1 = 10.

@@ -156,7 +156,7 @@ namespace BrainfuckStudio
 
 				// Hex width follows the chosen data type: 4 digits for short, 2 for sbyte, and as
 				// many as needed otherwise.
-				int val = (int)Memory.Memory[i];
+				int val = Memory.Memory[i];
 				SizeF size = e.Graphics.MeasureString(val.ToString(), f);
 				e.Graphics.DrawString(val.ToString(), f, Brushes.Black, 
 					CELLWIDTH*(i - startCell)+CELLWIDTH2-size.Width/2,
@@ -177,7 +177,7 @@ namespace BrainfuckStudio
 				}
 				else
 				{
-					sz = String.Format("{0:X}", (int)val);
+					sz = String.Format("{0:X}", val);
 				}
 
 				size = e.Graphics.MeasureString(sz, f2);
